@@ -48,16 +48,15 @@ public static class Program
         return boss;
     }
 
-    // The sound and music toggles, each with its image off as the first child.
+    // The sound and music toggles, each with its image off as the first child. Only music has a mute.
     static void Toggles()
     {
         foreach (string name in new[] { "sound", "music" })
         {
             GameObject toggle = new GameObject(name);
             Prefab(name + "Image").transform.SetParent(toggle.transform);
-            toggle.AddComponent<mute>();
         }
-        GameObject.Find("music").AddComponent<AudioSource>();
+        GameObject.Find("music").AddComponent<AudioSource>().gameObject.AddComponent<mute>();
     }
 
     // An object that is not active in the scene.

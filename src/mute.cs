@@ -5,10 +5,10 @@ using UnityEngine;
 /// </summary>
 public class mute : MonoBehaviour
 {
-    // Flips the volume between 0 and 1, as a press on the sound toggle does.
+    // Sets the volume to what the toggle's first child, its image, shows: 0 while it is on (muted).
     public void muteAllSound()
     {
-        AudioListener.volume = 1 - AudioListener.volume;
+        AudioListener.volume = transform.GetChild(0).gameObject.activeSelf ? 0 : 1;
     }
 
     // Flips the mute of the AudioSource on this object, the music.

@@ -101,8 +101,8 @@ public class Settings : MonoBehaviour
         // mismatch keeps repeated loads from flipping it back.
         if (s != soundMuted) //if loaded data diif from current data
         {
-            // 1 - volume swaps 0 and 1, and only those two values.
-            AudioListener.volume = 1 - AudioListener.volume;
+            // Follows the loaded flag, as loadData may already have set the volume.
+            AudioListener.volume = soundMuted ? 0 : 1;
             image1.SetActive(!s);
             print("toggle sound");
 

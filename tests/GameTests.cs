@@ -152,9 +152,10 @@ public class GameTests
         PlayerPrefs.SetFloat("sensitivity", 3);
         PlayerPrefs.SetInt("soundMute", 1);
         Program.MainScene();
+        GameObject.Find("sound").AddComponent<mute>();
         Run(0.1f);
         AccelerometerInput input = GameObject.Find("player").GetComponent<AccelerometerInput>();
-        Assert.Equal((8f, 8f), (input.xSpeed, input.ySpeed));
+        Assert.Equal((8f, 8f, 0f), (input.xSpeed, input.ySpeed, AudioListener.volume));
         AudioListener.volume = 1;
         Program.StartMenuScene();
         Run(0.1f);
