@@ -9,8 +9,8 @@ public class Settings : MonoBehaviour
 {
     private GameObject sound;
     private GameObject music;
-    private GameObject image1;
-    private GameObject image2;
+    private GameObject soundImage;
+    private GameObject musicImage;
     private GameObject sensBar;
 
     private GameObject autoToggle;
@@ -32,8 +32,8 @@ public class Settings : MonoBehaviour
             sound = GameObject.Find("sound");
             music = GameObject.Find("music");
             sensBar = GameObject.Find("Slider");
-            image1 = sound.transform.GetChild(0).gameObject;
-            image2 = music.transform.GetChild(0).gameObject;
+            soundImage = sound.transform.GetChild(0).gameObject;
+            musicImage = music.transform.GetChild(0).gameObject;
         }
     }
 
@@ -94,8 +94,8 @@ public class Settings : MonoBehaviour
 
     void initializeSet()
     {
-        bool s = image1.activeSelf;
-        bool m = image2.activeSelf;
+        bool s = soundImage.activeSelf;
+        bool m = musicImage.activeSelf;
 
         // The image's active state is read as the toggle's current state. Acting only on a
         // mismatch keeps repeated loads from flipping it back.
@@ -103,7 +103,7 @@ public class Settings : MonoBehaviour
         {
             // Follows the loaded flag, as loadData may already have set the volume.
             AudioListener.volume = soundMuted ? 0 : 1;
-            image1.SetActive(!s);
+            soundImage.SetActive(!s);
             print("toggle sound");
 
             if (sound.GetComponent<mute>() != null)
@@ -114,7 +114,7 @@ public class Settings : MonoBehaviour
         }
         if (m != musicMuted)
         {
-            image2.SetActive(!m);
+            musicImage.SetActive(!m);
             print("toggle music");
             if (music.GetComponent<mute>() != null)
             {
