@@ -150,15 +150,13 @@ public class Settings : MonoBehaviour
         if (setting == "sound")
         {
             soundMuted = !soundMuted;
-            int sM = soundMuted ? 1 : 0;
-            PlayerPrefs.SetInt("soundMute", sM);
+            PlayerPrefs.SetInt("soundMute", soundMuted ? 1 : 0);
             print("sound muted: " + soundMuted);
         }
         else if(setting == "music")
         {
             musicMuted = !musicMuted;
-            int m = musicMuted ? 1 : 0;
-            PlayerPrefs.SetInt("musicMute", m);
+            PlayerPrefs.SetInt("musicMute", musicMuted ? 1 : 0);
 
         }else if (setting == "sensitivity")
         {
