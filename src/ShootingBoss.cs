@@ -172,7 +172,7 @@ public class ShootingBoss : MonoBehaviour
         // The int overload excludes the maximum, so this is 0 (left) or 1 (right).
         int rand = Random.Range(0, 2);
         Vector3 pos = rand == 0 ? leftPos : rightPos;
-        Instantiate(shot, pos + gameObject.transform.position, Quaternion.Euler(new Vector3(0f, 0f, 0f)));
+        Instantiate(shot, pos + gameObject.transform.position, Quaternion.identity);
         if (rand == 1)
         {
             rightBlast.SetBool("shootR", true);

@@ -120,6 +120,7 @@ public struct Quaternion
 {
     public Vector3 eulerAngles;
     public static Quaternion Euler(Vector3 euler) => new Quaternion { eulerAngles = euler };
+    public static Quaternion identity => default;
 }
 
 public static class Time
